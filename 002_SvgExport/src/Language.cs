@@ -1,0 +1,20 @@
+using System.Windows.Forms;
+using System.Diagnostics.CodeAnalysis;
+using SvgExport.Diagnostics;
+using SvgExport.GUI;
+
+namespace SvgExport
+{
+    /// <summary>
+    /// Members have no explicit values, so text is 0 and reordering changes stored numbers.
+    /// </summary>
+    internal enum Language
+    {
+        text,
+        javascript,
+        css,
+        html,
+        markdown,
+        richtext
+    };
+}
