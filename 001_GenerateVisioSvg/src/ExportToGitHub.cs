@@ -29,7 +29,7 @@ namespace GenerateVisioSvg
             var gitHubOptions = Options.GitHub;
             if (gitHubOptions == null) throw new System.Exception("GitHub repository and authentication options are not specified");
 
-            var client = new GitHubClient(new ProductHeaderValue("SvgPublish"));
+            var client = new GitHubClient(new ProductHeaderValue("SvgPublish"), new Uri(Properties.Settings.Default.GitHubApiUrl));
             try
             {
                 client.Credentials = new Credentials(Properties.Settings.Default.GitHubToken);

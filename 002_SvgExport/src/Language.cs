@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
-using SvgExport.Diagnostics;
-using SvgExport.GUI;
 
 namespace SvgExport
 {
