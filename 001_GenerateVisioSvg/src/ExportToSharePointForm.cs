@@ -187,7 +187,7 @@ namespace GenerateVisioSvg
                     case DialogResult.Yes:
                     {
                         var fileUri = new Uri(options.SiteUrl);
-                        options.SiteUrl = fileUri.Scheme + Uri.SchemeDelimiter + fileUri.Host;
+                        options.SiteUrl = fileUri.Scheme + Uri.SchemeDelimiter + fileUri.Authority;
                         ConnectInternal(options, cc =>
                         {
                             var webUri = Web.WebUrlFromPageUrlDirect(cc, fileUri);

@@ -24,7 +24,7 @@ namespace AddIn.Tests
             {
                 var top = Application.OpenForms.Cast<Form>().LastOrDefault(f => !keep.Contains(f) && f.Visible);
                 if (top == null) return;
-                Seen.Add(top.Text + ": " + string.Join(" ", top.Controls.Cast<Control>().Select(c => c.Text)));
+                Seen.Add(top.Text + ": " + MessageText(top) + string.Join(" ", top.Controls.Cast<Control>().Select(c => c.Text)));
                 if (!answer(top)) Seen.RemoveAt(Seen.Count - 1);
             };
             _timer.Start();
@@ -36,6 +36,10 @@ namespace AddIn.Tests
             form.DialogResult = result;
             return true;
         }
+
+        /// <summary>The text of a message box, which Mono draws itself instead of showing it in a control.</summary>
+        public static string MessageText(Form box) =>
+            (string) box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(box);
 
         public void Dispose() => _timer.Dispose();
     }

@@ -162,15 +162,12 @@ namespace GenerateVisioSvg.Properties {
             }
         }
         
-        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("https://api.github.com/")]
         public string GitHubApiUrl {
             get {
                 return ((string)(this["GitHubApiUrl"]));
-            }
-            set {
-                this["GitHubApiUrl"] = value;
             }
         }
     }
