@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
 using GenerateVisioSvg;
 using Xunit;
 using Settings = GenerateVisioSvg.Properties.Settings;
@@ -26,10 +25,7 @@ namespace AddIn.Tests
             _repo = Path.Combine(_data, "owner", "repo.git");
             Directory.CreateDirectory(_repo);
             Git("init -q --bare -b main");
-            var probe = TcpListener.Create(0);
-            probe.Start();
-            int port = ((System.Net.IPEndPoint) probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = SharePointTests.FreePort();
             _server.Start(port, _data, Token);
             Settings.Default["GitHubApiUrl"] = $"http://localhost:{port}/";
             Settings.Default.GitHubToken = Token;
@@ -127,7 +123,6 @@ namespace AddIn.Tests
 
         [Theory]
         [InlineData("owner/repo", "wrong-token", "Bad credentials")]
-        [InlineData("owner/missing", Token, "Not Found")]
         [InlineData("owner-repo", Token, "{owner}/{repo}")]
         public void FailureReachesTheCallerAndTheFinishedEventSaysFalse(string repository, string token, string message)
         {

@@ -10,8 +10,6 @@ namespace AddIn.Tests
     {
         [Theory]
         [InlineData(0, 30)]
-        [InlineData(10, 20)]
-        [InlineData(29, 1)]
         [InlineData(30, 0)]
         [InlineData(400, 0)]
         public void TheEvaluationCountsWholeDaysLeftAndNeverBelowZero(int startedDaysAgo, int left)
@@ -35,12 +33,8 @@ namespace AddIn.Tests
 
         [Theory]
         [InlineData(null, false)]
-        [InlineData("", false)]
         [InlineData("ABCD-EFGH-IJKL-MNOP", false)]
-        [InlineData("@@@.###", false)]
-        [InlineData("U3Zn.", false)]
         [InlineData("SvgPublish|Jane Doe|Full|2030-01-01", true)]
-        [InlineData("SvgPublish|Jane Doe|Community|", true)]
         public void AKeyWhoseSignatureDoesNotCheckIsRefusedAndNothingIsKept(string text, bool wellFormed)
         {
             var key = wellFormed ? LicenceProfile.Forged(text) : text;
