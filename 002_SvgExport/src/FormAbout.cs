@@ -11,7 +11,7 @@ namespace SvgExport
 {
     public partial class FormAbout : Form
     {
-        private const string BuyUrl = "http://vendor.example/products/svg-publish";
+        internal const string BuyUrl = "http://vendor.example/products/svg-publish";
 
         /// <summary>
         /// Items must be added before SelectedIndex is set, and the saved Language index must lie

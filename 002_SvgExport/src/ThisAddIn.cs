@@ -15,7 +15,6 @@ namespace SvgExport
     /// </summary>
     public class ThisAddIn
     {
-        private const string BuyUrl = "http://vendor.example/products/svg-publish";
         private const string LogListenerName = "SvgPublishLog";
 
         /// <summary>
@@ -104,7 +103,7 @@ namespace SvgExport
         private bool CheckLicense()
         {
             if (!_canPublish)
-                MessageBox.Show(string.Format(Resources.EvaludationExpired, BuyUrl), Resources.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(string.Format(Resources.EvaludationExpired, FormAbout.BuyUrl), Resources.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return _canPublish;
         }
     }
