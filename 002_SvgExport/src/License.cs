@@ -22,7 +22,7 @@ namespace SvgExport
     internal static class License
     {
         private const string PublicKey = "<RSAKeyValue><Modulus>qvw1S3/yRtbgExwzKFun7J14As0YtVv9y74+VDQUir5ahxDfFrpip3iHu89epsW/F/Tjpce+LOklbrMhonIUWQSaa0zhObE7+ce5Gul6I8SjvHM/Kx0x3Ng/+DzUmXob+EXlKsdSnvcy6pS9kuubCFKOdzPWmPVz7z5ia3rqXZXZ+Fahnq7BQUAB0Yz+T9vy69QTLXJfv4kRWnWWOohhaHZkfWuuIEiHNYGHaaQWY85QEOWJ+uaa4psBKwOzflc8HnKXMVrGAbl7VAKlMM0mKMKPPMPr0mnZua2EDVGyBoKS1pOc9g6vXVgRKu6rjOrRWmWOnmcDWbKBmtet1+osSQ==</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
-        private const string KeyPath = @"Software\SvgPublish";
+        private const string KeyPath = @"Software\SvgExport";
         private const int EvaluationDays = 30;
 
         /// <summary>

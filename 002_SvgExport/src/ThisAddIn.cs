@@ -15,7 +15,7 @@ namespace SvgExport
     /// </summary>
     public class ThisAddIn
     {
-        private const string LogListenerName = "SvgPublishLog";
+        private const string LogListenerName = "SvgExportLog";
 
         /// <summary>
         /// Decides whether the publish commands run; re-read by UpdateUI.
@@ -45,9 +45,9 @@ namespace SvgExport
             var listener = Trace.Listeners[LogListenerName];
             if (GenerateVisioSvg.Properties.Settings.Default.EnableLog && listener == null)
             {
-                var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SvgPublish");
+                var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SvgExport");
                 Directory.CreateDirectory(folder);
-                Trace.Listeners.Add(new TextWriterTraceListener(Path.Combine(folder, "SvgPublish.log"), LogListenerName));
+                Trace.Listeners.Add(new TextWriterTraceListener(Path.Combine(folder, "SvgExport.log"), LogListenerName));
                 Trace.AutoFlush = true;
             }
             else if (!GenerateVisioSvg.Properties.Settings.Default.EnableLog && listener != null)

@@ -34,7 +34,7 @@ namespace AddIn.Tests
         [Theory]
         [InlineData(null, false)]
         [InlineData("ABCD-EFGH-IJKL-MNOP", false)]
-        [InlineData("SvgPublish|Jane Doe|Full|2030-01-01", true)]
+        [InlineData("SvgExport|Jane Doe|Full|2030-01-01", true)]
         public void AKeyWhoseSignatureDoesNotCheckIsRefusedAndNothingIsKept(string text, bool wellFormed)
         {
             var key = wellFormed ? LicenceProfile.Forged(text) : text;
@@ -49,7 +49,7 @@ namespace AddIn.Tests
         [Fact]
         public void AKeptKeyWhoseSignatureDoesNotCheckCountsForNothing()
         {
-            using (new LicenceProfile(31, LicenceProfile.Forged("SvgPublish|Jane Doe|Community|")))
+            using (new LicenceProfile(31, LicenceProfile.Forged("SvgExport|Jane Doe|Community|")))
             {
                 Assert.False(License.IsCommunity());
                 Assert.False(License.IsLicenseValid(License.GetLicense()));
@@ -71,7 +71,7 @@ namespace AddIn.Tests
     /// <summary>Sets the licence values kept in the registry for one test and puts the old ones back.</summary>
     internal sealed class LicenceProfile : IDisposable
     {
-        private const string KeyPath = @"Software\SvgPublish";
+        private const string KeyPath = @"Software\SvgExport";
         private readonly string _user = Get(Registry.CurrentUser, "License");
         private readonly string _machine = Get(Registry.LocalMachine, "License");
         private readonly string _start = Get(Registry.CurrentUser, "EvaluationStart");

@@ -39,7 +39,7 @@ namespace AddIn.Tests
         {
             var line = "probe " + Guid.NewGuid();
             Trace.TraceInformation(line);
-            var log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SvgPublish", "SvgPublish.log");
+            var log = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SvgExport", "SvgExport.log");
             using (var reader = new StreamReader(new FileStream(log, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite)))
                 return reader.ReadToEnd().Contains(line);
         }

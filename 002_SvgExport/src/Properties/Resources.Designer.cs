@@ -121,7 +121,7 @@ namespace SvgExport.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to SvgPublish.
+        ///   Looks up a localized string similar to SvgExport.
         /// </summary>
         internal static string MessageBoxTitle {
             get {
