@@ -123,8 +123,8 @@ namespace GenerateVisioSvg
 
         public override bool ShowOptionsForm()
         {
-            ExportToGitHubForm taskPaneAdvancedForm = new ExportToGitHubForm(Options);
-            return taskPaneAdvancedForm.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+            using (ExportToGitHubForm taskPaneAdvancedForm = new ExportToGitHubForm(Options))
+                return taskPaneAdvancedForm.ShowDialog() == System.Windows.Forms.DialogResult.OK;
         }
     }
 }

@@ -188,12 +188,12 @@ namespace GenerateVisioSvg
                     {
                         var fileUri = new Uri(options.SiteUrl);
                         options.SiteUrl = fileUri.Scheme + Uri.SchemeDelimiter + fileUri.Authority;
-                        ConnectInternal(options, cc =>
+                        if (!ConnectInternal(options, cc =>
                         {
                             var webUri = Web.WebUrlFromPageUrlDirect(cc, fileUri);
                             options.SiteUrl = webUri.ToString();
                             tbSiteUrl.Text = options.SiteUrl;
-                        });
+                        })) return false;
                     }
                         break;
                 }
@@ -375,7 +375,7 @@ namespace GenerateVisioSvg
                 // for this URL is deleted, so publishing in Anonymous or Claims mode removes it.
                 if (cbRememberPassword.Enabled && cbRememberPassword.Checked)
                 {
-                    CredManUtil.SaveCredentials(tbSiteUrl.Text.Trim(), tbUsername.Text.Trim(), tbPassword.Text.Trim(), StorageType.SharePoint);
+                    CredManUtil.SaveCredentials(tbSiteUrl.Text.Trim(), tbUsername.Text.Trim(), tbPassword.Text, StorageType.SharePoint);
                 }
                 else
                 {
@@ -417,10 +417,12 @@ namespace GenerateVisioSvg
             };
             SharePointPublishOptions.CopyBasicData(advanced, _advancedOptions);
 
-            var dlg = new ExportToSharePointAdvancedSettingsForm(advanced);
-            if (DialogResult.OK == dlg.ShowDialog(this))
+            using (var dlg = new ExportToSharePointAdvancedSettingsForm(advanced))
             {
-                SharePointPublishOptions.CopyBasicData(_advancedOptions, advanced);
+                if (DialogResult.OK == dlg.ShowDialog(this))
+                {
+                    SharePointPublishOptions.CopyBasicData(_advancedOptions, advanced);
+                }
             }
         }
 

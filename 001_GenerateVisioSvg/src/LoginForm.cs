@@ -146,8 +146,7 @@ namespace GenerateVisioSvg
                         // back empty.
                         ExtractHeadersFromResponse(ex.Response, ref loginUrl, ref endUrl);
                         _endUrl = endUrl;
-                        // Only when both headers are absent is the URL built by hand. If only one
-                        // is absent, the caller's default URL is kept for it.
+                        // Only when both headers are absent is the URL built by hand.
                         if (string.IsNullOrEmpty(loginUrl) && string.IsNullOrEmpty(_endUrl))
                         {
                             // SharePoint 2013 sometimes does not return the special HTTP headers that indicate where to go for authentication (_forms/default.aspx). Instead we will try sites.asmx, which will redirect us to login page automatically.
@@ -162,6 +161,9 @@ namespace GenerateVisioSvg
                             // ReturnUrl given above.
                             _endUrl = authority + errorUrlPart;
                         }
+                        // If only one header is absent, the site URL stands in for it.
+                        if (string.IsNullOrEmpty(loginUrl)) loginUrl = _siteUrl;
+                        if (string.IsNullOrEmpty(_endUrl)) _endUrl = _siteUrl;
 
                         _browserApi.Navigate(_browser, loginUrl, () => { },
                             async url =>

@@ -130,8 +130,8 @@ namespace SvgExport
 
         public static void PromptAbout(int appWindowHandle)
         {
-            var dlg = new FormAbout();
-            dlg.ShowDialog(NativeWindow.FromHandle(new IntPtr(appWindowHandle)));
+            using (var dlg = new FormAbout())
+                dlg.ShowDialog(NativeWindow.FromHandle(new IntPtr(appWindowHandle)));
         }
 
         /// <summary>

@@ -97,7 +97,8 @@ namespace SvgExport
             if (!CheckLicense()) return;
 
             var options = new PublishOptions { FileName = Path.ChangeExtension(this.Application.ActiveDocument.Name, ".html") };
-            new ExportToSharePointForm(options).ShowDialog();
+            using (var form = new ExportToSharePointForm(options))
+                form.ShowDialog();
         }
 
         private bool CheckLicense()

@@ -98,6 +98,33 @@ namespace AddIn.Tests
         }
 
         [Fact]
+        public void ASignInPageNamedWithoutAReturnAddressEndsOnTheSite()
+        {
+            string host = $"http://localhost:{SharePointTests.FreePort()}";
+            using (var site = new HttpListener())
+            {
+                // Answers every request with the sign-in page alone, which returns to the site.
+                site.Prefixes.Add(host + "/");
+                site.Start();
+                Task.Run(() =>
+                {
+                    while (site.IsListening)
+                    {
+                        var ctx = site.GetContext();
+                        ctx.Response.StatusCode = 401;
+                        ctx.Response.AddHeader("X-FORMS_BASED_AUTH_REQUIRED", host + "/_forms/default.aspx?ReturnUrl=/sites/forms");
+                        ctx.Response.Close();
+                    }
+                });
+                using (Browser("TryConnecting"))
+                {
+                    Assert.NotNull(Connect(host + "/sites/forms"));
+                }
+            }
+            Assert.Equal(new[] { "1 " + host + "/_forms/default.aspx?ReturnUrl=/sites/forms" }, _windows);
+        }
+
+        [Fact]
         public void TheSignOutLinkOpensTheWindowOnTheSignOutPage()
         {
             var options = new PublishOptions();

@@ -151,6 +151,20 @@ namespace AddIn.Tests
             }
         }
 
+        [Fact]
+        public void APageUrlWhoseSiteCannotBeFoundStopsAtThatError()
+        {
+            var texts = new List<string>();
+            using (var form = Open($"http://localhost:{FreePort()}/sites/team/Docs/Forms/AllItems.aspx", AuthenticationMode.Anonymous))
+            using (Answer(texts, DialogResult.Yes, form))
+            {
+                Get<Button>(form, "btnPublish").PerformClick();
+                Assert.Equal(2, texts.Count);
+                Assert.Contains("Unable to connect to the web site", texts[1]);
+                Assert.Equal("", Settings.Default.SharePointUrl);
+            }
+        }
+
         [Theory]
         [InlineData("/sites/secure", "wrong", "(401) Unauthorized")]
         [InlineData("/sites/nowhere", "secret", "(404) Not Found")]
