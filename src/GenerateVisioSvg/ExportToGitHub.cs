@@ -66,13 +66,13 @@ namespace GenerateVisioSvg
                 // The reference is read after the default branch is ensured to exist, so an empty
                 // repository gets its first commit before the ref lookup, which would otherwise
                 // fail.
-                var refernce = client.Git.Reference.Get(ownerName, repoName, @"heads/" + defaultBranch).Result;
-                var baseCommit = client.Git.Commit.Get(ownerName, repoName, refernce.Object.Sha).Result;
+                var reference = client.Git.Reference.Get(ownerName, repoName, @"heads/" + defaultBranch).Result;
+                var baseCommit = client.Git.Commit.Get(ownerName, repoName, reference.Object.Sha).Result;
                 var baseTree = client.Git.Tree.GetRecursive(ownerName, repoName, baseCommit.Tree.Sha).Result;
 
                 // Setting BaseTree keeps every existing file in the new tree; only paths added
                 // during upload are replaced or added, nothing else is removed.
-                var nt = new NewTree { BaseTree = baseCommit.Tree.Sha  };
+                var newTree = new NewTree { BaseTree = baseCommit.Tree.Sha  };
 
                 var publisher = new SvgExport(Options, this);
                 publisher.OnProcessShape += FireProcessShape;
@@ -89,7 +89,7 @@ namespace GenerateVisioSvg
 
                     // Each upload only creates a blob and records its path; nothing becomes
                     // visible until the single tree, commit and reference update below.
-                    nt.Tree.Add(new NewTreeItem { Path = fn, Mode = FileMode.File, Type = TreeType.Blob, Sha = blobResult.Sha });
+                    newTree.Tree.Add(new NewTreeItem { Path = fn, Mode = FileMode.File, Type = TreeType.Blob, Sha = blobResult.Sha });
 
                     // The returned address assumes the repository is served by GitHub Pages at the
                     // owner's github.io host.
@@ -97,10 +97,10 @@ namespace GenerateVisioSvg
                 };
 
                 gitHubOptions.TargetUrl = publisher.PublishDocument(doc, Options.FileName);
-                var treeResponse = client.Git.Tree.Create(ownerName, repoName, nt).Result;
+                var treeResponse = client.Git.Tree.Create(ownerName, repoName, newTree).Result;
                 // The new commit's parent is the head read earlier, so the branch advances by
                 // exactly one commit holding all uploaded files.
-                var commit = new NewCommit($"SvgPublish {DateTime.Now}", treeResponse.Sha, refernce.Object.Sha);
+                var commit = new NewCommit($"SvgPublish {DateTime.Now}", treeResponse.Sha, reference.Object.Sha);
                 var newCommit = client.Git.Commit.Create(ownerName, repoName, commit).Result;
                 var updateReference = client.Git.Reference.Update(ownerName, repoName, "heads/" + defaultBranch, new ReferenceUpdate(newCommit.Sha)).Result;
 
@@ -123,8 +123,8 @@ namespace GenerateVisioSvg
 
         public override bool ShowOptionsForm()
         {
-            using (ExportToGitHubForm taskPaneAdvancedForm = new ExportToGitHubForm(Options))
-                return taskPaneAdvancedForm.ShowDialog() == System.Windows.Forms.DialogResult.OK;
+            using (ExportToGitHubForm optionsForm = new ExportToGitHubForm(Options))
+                return optionsForm.ShowDialog() == System.Windows.Forms.DialogResult.OK;
         }
     }
 }

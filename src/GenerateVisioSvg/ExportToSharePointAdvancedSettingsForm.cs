@@ -49,9 +49,9 @@ namespace GenerateVisioSvg
             {
                 _options.WebPartHeight = height;
             }
-            if (Int32.TryParse(checkBoxSpWebPartWidth.Text, out int Width))
+            if (Int32.TryParse(checkBoxSpWebPartWidth.Text, out int width))
             {
-                _options.WebPartWidth = Width;
+                _options.WebPartWidth = width;
 
             }
         }

@@ -20,7 +20,7 @@ namespace GenerateVisioSvg
         {
             // On a 64-bit system the 64-bit view is opened so a 32-bit process still reads the
             // native key.
-            using (RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : 0))
+            using (RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Default))
             {
                 using (RegistryKey cryptographyKey = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\Cryptography", false))
                 {
@@ -39,7 +39,7 @@ namespace GenerateVisioSvg
         public static Guid NewUuid(Guid namespaceGuid, string value)
         {
             byte[] namespaceBytes = namespaceGuid.ToByteArray();
-            short Version = 0b0101 << 12; // UUIDv5
+            short version = 0b0101 << 12; // UUIDv5
 
             int n1 = BitConverter.ToInt32(namespaceBytes, 0);
             short n2 = BitConverter.ToInt16(namespaceBytes, 4);
@@ -83,7 +83,7 @@ namespace GenerateVisioSvg
             // Keep the low 12 bits and put version 5 in the top nibble, e.g. 0xABCD becomes
             // 0x5BCD.
             n3 &= 0x0FFF;
-            n3 += Version;
+            n3 += version;
 
             // Set the top two bits of byte 8 to 10, the RFC 4122 variant.
             hash[8] &= 0b0011_1111;
